@@ -1,0 +1,2 @@
+Write-Output "Setup is running from $PSScriptRoot"
+exit 0
